@@ -145,7 +145,7 @@ public class IslandGenerator : MonoBehaviour {
                 if (x < 2 || z < 2 || x > vertX - 3 || z > vertZ - 3) {
                     crD = 0;
                 }
-                colors[x + z * vertX] = new Color(c, r, b, crD);
+                colors[x + z * vertX] = new Color(c, b, r, crD);
 
 
                 float u = vx;
@@ -167,7 +167,6 @@ public class IslandGenerator : MonoBehaviour {
                 int xu = x + z * vertX + vertX;
                 int xdr = x + z * vertX - vertX +1;
                 int xur = x + z * vertX + vertX +1;
-                int xdrr = x + z * vertX - vertX + 2;
 
                 
                 triangles[sTr] = xd;
@@ -180,9 +179,9 @@ public class IslandGenerator : MonoBehaviour {
                 sTr += 3;
 
                 if (z == 1) {
-                    triangles[sTr] = xdr;
-                    triangles[sTr + 1] = xr;
-                    triangles[sTr + 2] = xdrr;
+                    triangles[sTr] = xd - vertX;
+                    triangles[sTr + 1] = xd;
+                    triangles[sTr + 2] = xdr;
                     sTr += 3;
                 } else if (z == vertZ-2) {
                     triangles[sTr] = xr;
