@@ -226,7 +226,7 @@ public class IslandGenerator : MonoBehaviour {
         CreateTangent(mesh);
 
         mesh.RecalculateBounds();
-        mesh.Optimize();
+        mesh.OptimizeIndexBuffers();
 
     }
 

@@ -83,12 +83,12 @@ namespace UnityEngine
             meshNormals = sum;
         }
 
-        // Nothing here reads bounds or vertex order.
+        // Nothing here reads bounds or triangle order.
         public void RecalculateBounds()
         {
         }
 
-        public void Optimize()
+        public void OptimizeIndexBuffers()
         {
         }
     }
