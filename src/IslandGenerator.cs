@@ -108,8 +108,8 @@ public class IslandGenerator : MonoBehaviour {
                 // Rows are sheared by half a cell per z and spaced size_X·√3/2 apart, so the grid
                 // forms equilateral triangles; e.g. x=2, z=1 gives vx=(4+1)·0.5·5=12.5 and
                 // vz≈4.33.
-                float vx = (2f * (float)x + (float)z)*0.5f* size_X + disX * size_X;
-                float vz = ((float)z) * size_Z + disZ*size_X;
+                float vx = (2f * x + z)*0.5f* size_X + disX * size_X;
+                float vz = z * size_Z + disZ*size_X;
 
                 //BORDER-----------------------
                 if (x == 0 && z == vertZ - 1)
