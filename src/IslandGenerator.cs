@@ -95,12 +95,12 @@ public class IslandGenerator : MonoBehaviour {
                 Color pc = hmap.GetPixelBilinear((x *1f) / (hmap.width *1f), (z * 1f) / (hmap.height * 1f));
 
                 float c = pc.g > 0.3 && pc.g < 0.7  ? 0.22f : 0.5f ;// snow > 0.3 stone(dirt) < 0.7
-                float b = pc.b > 0.3 ?  1f : 0f; //road
-                float r = pc.g > 0.8 ?  1f : 0f;
+                float road = pc.b > 0.3 ?  1f : 0f;
+                float rock = pc.g > 0.8 ?  1f : 0f;
 
                 // Edge vertices get no jitter. Vertices with red above 0.1 also stay on the grid,
                 // unless green is above 0.8.
-                if ((pc.r > 0.1 && r == 0) || x == 0 || z == 0 || x == vertX - 1 || z == vertZ -1 ) {
+                if ((pc.r > 0.1 && rock == 0) || x == 0 || z == 0 || x == vertX - 1 || z == vertZ -1 ) {
                     disX = 0;
                     disZ = 0;
                 }
@@ -145,7 +145,7 @@ public class IslandGenerator : MonoBehaviour {
                 if (x < 2 || z < 2 || x > vertX - 3 || z > vertZ - 3) {
                     crD = 0;
                 }
-                colors[x + z * vertX] = new Color(c, b, r, crD);
+                colors[x + z * vertX] = new Color(c, road, rock, crD);
 
 
                 float u = vx;
