@@ -261,7 +261,7 @@ public class IslandGenerator : MonoBehaviour {
         Vector3[] tan1 = new Vector3[vertexCount];
         Vector3[] tan2 = new Vector3[vertexCount];
         int tri = 0;
-        for (int i = 0; i <= (triangleCount - 1); i++) {
+        for (int i = 0; i < triangleCount; i++) {
             int i1 = triangles[tri];
             int i2 = triangles[tri + 1];
             int i3 = triangles[tri + 2];
@@ -292,7 +292,7 @@ public class IslandGenerator : MonoBehaviour {
             tan2[i3] += tdir;
             tri += 3;
         }
-        for (int i = 0; i <= (vertexCount - 1); i++) {
+        for (int i = 0; i < vertexCount; i++) {
             Vector3 norm = normals[i];
             Vector3 tngt = tan1[i];
             Vector3.OrthoNormalize(ref norm, ref tngt);
@@ -300,8 +300,7 @@ public class IslandGenerator : MonoBehaviour {
             tangents[i].y = tngt.y;
             tangents[i].z = tngt.z;
             // W stores handedness: -1 when tan2 points against the cross of normal and tangent.
-            int tangentW = (Vector3.Dot(Vector3.Cross(norm, tngt), tan2[i]) < 0f) ? -1 : 1;
-            tangents[i].w = tangentW;
+            tangents[i].w = (Vector3.Dot(Vector3.Cross(norm, tngt), tan2[i]) < 0f) ? -1 : 1;
         }
         theMesh.tangents = tangents;
     }
